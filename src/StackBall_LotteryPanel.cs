@@ -216,7 +216,7 @@ public class StackBall_LotteryPanel : MonoBehaviour
 						// Clamped at 1, so a player at level 3 receives ball 1 and not ball -2.
 						int ballID = Mathf.Max(data.currentPlayerLV - 5, 1);
 						//可以得到比现在等级低5 的 球 
-						MonoSingleton<StackBall_MainPanel>.Instance.BuyBallByDiamond(ballID, noMatter: false, idDonotPaying: true);
+						MonoSingleton<StackBall_MainPanel>.Instance.BuyBallByDiamond(ballID, 0, isAds: false, isLottery: true);
 
 						getPanel.GetComponent<StackBall_GetPrizePanel>().ballID = ballID;
 						Debug.Log(getPanel.GetComponent<StackBall_GetPrizePanel>().ballID);
@@ -242,7 +242,7 @@ public class StackBall_LotteryPanel : MonoBehaviour
 						// Clamped at 1 just like case 0; level 2 yields ball 1.
 						int ballID1 = Mathf.Max(data.currentPlayerLV - 3, 1);
 						//可以得到比现在等级低3的球
-						MonoSingleton<StackBall_MainPanel>.Instance.BuyBallByDiamond(ballID1, noMatter: false, idDonotPaying: true);
+						MonoSingleton<StackBall_MainPanel>.Instance.BuyBallByDiamond(ballID1, 0, isAds: false, isLottery: true);
 						getPanel.GetComponent<StackBall_GetPrizePanel>().ballID = ballID1;
 						Debug.Log(getPanel.GetComponent<StackBall_GetPrizePanel>().ballID);
 						getPanel.GetComponent<StackBall_GetPrizePanel>().typeID = 4;

@@ -913,7 +913,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
 
         Texture2D tempTexture = targetFile.texture;
         // The pivot is centred, and SetNativeSize then sizes the button to the downloaded texture.
-        Sprite tempSprite = Sprite.Create(targetFile.texture, new Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f));
+        Sprite tempSprite = Sprite.Create(targetFile.texture, new UnityEngine.Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f));
 
         Image image = button.GetComponent<Image>();
         image.sprite = tempSprite;
