@@ -18,8 +18,8 @@ public class StackBall_FitSafeArea : MonoBehaviour
         _selfRect = GetComponent<RectTransform>();
         lygame.Rect safeRect = lygame.LyGames.getSafeInsets();
         // Insets are applied once in Start. Later changes to the safe area are not picked up.
-        _selfRect.offsetMax -= new Vector2(safeRect.left, safeRect.top);
-        _selfRect.offsetMin += new Vector2(safeRect.right, safeRect.bottom);
+        _selfRect.offsetMax -= new Vector2(safeRect.right, safeRect.top);
+        _selfRect.offsetMin += new Vector2(safeRect.left, safeRect.bottom);
     }
     #endregion
 }
