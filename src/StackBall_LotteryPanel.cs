@@ -207,7 +207,7 @@ public class StackBall_LotteryPanel : MonoBehaviour
 				// Weights line up with the cases below: 0 is a ball five levels down, 1 is two
 				// diamonds, 2 is five diamonds, 3 is fifty diamonds, 4 is a ball three levels
 				// down. Their sum has to match the total passed in.
-				int index = randRate(new int[] { 15, 30, 20, 5, 20 }, 100);
+				int index = randRate(new int[] { 15, 30, 20, 5, 20 }, 90);
 
 				print(index+"扭蛋 得结果");
 				switch (index)
@@ -259,8 +259,8 @@ public class StackBall_LotteryPanel : MonoBehaviour
 	public static int randRate(int[] rate, int total)
 	{
 		// Range(0, total + 1) yields 0..total inclusive. A roll of 0 drops to zero at the first
-		// weight, so slot 0 gets one extra outcome, e.g. weights {15,30,20,5,20} over 101 values
-		// give slot 0 a chance of 16/101.
+		// weight, so slot 0 gets one extra outcome, e.g. weights {15,30,20,5,20} over 91 values
+		// give slot 0 a chance of 16/91.
 		int rand = UnityEngine.Random.Range(0, total + 1);//伪随机数
 		for (int i = 0; i < rate.Length; ++i)
 		{

@@ -33,6 +33,8 @@ public class StackBall_StorePanel : MonoBehaviour
             if (card.isCanBuy)
             {
                 GameObject cardObj = Instantiate(Singleton<StackBall_ResManager>.Instance.LoadeGameObjectPrefabs("Prefabs/StoreCard"), content);
+                // Named after its card, so that each buy button can be told apart by name.
+                cardObj.name = "StoreCard" + card.ID;
                 StackBall_OtherItemsCol item = cardObj.GetComponent<StackBall_OtherItemsCol>();
                 item.currentItemID = card.ID;
                 item.InitItem();

@@ -36,18 +36,23 @@ public static class GameHost
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return "";
         string result = "";
-        switch (w[0])
+        if (w[0] == "wait") { Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return ""; }
+        if (w[0] == "show") return Show();
+        try
         {
-            case "wait": Run(float.Parse(w[1], CultureInfo.InvariantCulture)); return "";
-            case "show": return Show();
-            case "click": result = Click(w[1]); break;
-            case "hold": Ball()?.OnButtonDown(); break;
-            case "release": Ball()?.OnButtonUp(); break;
-            case "hit": result = Hit(w.Length > 1 && w[1] == "black"); break;
-            case "drag": result = Drag(int.Parse(w[1]), w[2]); break;
-            case "tap": result = Tap(int.Parse(w[1])); break;
-            default: return "unknown command: " + w[0];
+            switch (w[0])
+            {
+                case "click": result = Click(w[1]); break;
+                case "hold": Ball()?.OnButtonDown(); break;
+                case "release": Ball()?.OnButtonUp(); break;
+                case "hit": result = Hit(w.Length > 1 && w[1] == "black"); break;
+                case "drag": result = Drag(int.Parse(w[1]), w[2]); break;
+                case "tap": result = Tap(int.Parse(w[1])); break;
+                default: return "unknown command: " + w[0];
+            }
         }
+        // A script's exception is logged and the player goes on, as Unity does.
+        catch (Exception e) { Engine.Report(e); }
         Engine.Frame(FrameTime);
         return result;
     }
@@ -122,12 +127,15 @@ public static class GameHost
     {
         StackBall_PackItemCol slot = Slot(from);
         if (slot == null) return "not on the main screen";
+        // Only a shown ball can be touched.
+        Transform ball = slot.transform.Find("imgBall");
+        if (!ball.gameObject.activeSelf) return "no ball in slot " + from;
         Vector3 target = to == "recycle"
             ? UnityEngine.Object.FindObjectOfType<StackBall_MainPanel>().btnRecycle.transform.position
             : Slot(int.Parse(to)).transform.position;
         Input.touchCount = 1;
         Input.touch.phase = TouchPhase.Began;
-        Input.mousePosition = slot.transform.GetChild(2).position;
+        Input.mousePosition = ball.position;
         slot.DragStart();
         Input.touch.phase = TouchPhase.Moved;
         Input.mousePosition = target;
