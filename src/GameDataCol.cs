@@ -38,15 +38,6 @@ public class GameDataCol : MonoSingleton<GameDataCol>
             return;
         }
         secondTime -= 1;
-        // Timed multipliers end at their end time.
-        if (ShouYiEndTime <= Time.time)
-        {
-            IncomeBeiShu_XianShi = 0;
-        }
-        if (JiaSuEndTime <= Time.time)
-        {
-            JiaSuBeiShu_XianShi = 0;
-        }
         // The same income the main screen shows: income × (1 + all four multipliers).
         StackBall_GameData data = Singleton<StackBall_DataManager>.Instance.data;
         ulong income = Convert.ToUInt64(Convert.ToUInt64(data.currentIncome) * (1 + data.IncomeBeiShu + data.JiaSuBeiShu + IncomeBeiShu_XianShi + JiaSuBeiShu_XianShi));
