@@ -149,7 +149,6 @@ namespace UnityEngine
             get => parent == null ? localPosition : parent.position + localPosition;
             set => localPosition = parent == null ? value : value - parent.position;
         }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
@@ -222,10 +221,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             foreach (Engine.Routine r in routines.Where(r => r.name == methodName)) r.done = true;
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (Engine.Routine r in routines) r.done = true;
         }
     }
 
@@ -484,7 +479,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color black => new Color(0, 0, 0);
-        public static Color white => new Color(1, 1, 1);
     }
 
     public static class ColorUtility
@@ -580,7 +574,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Portrait, LandscapeLeft }
+    public enum ScreenOrientation { Portrait }
     public static class Screen { public static ScreenOrientation orientation; }
     public static class QualitySettings { public static int vSyncCount; }
     public static class Handheld { public static int vibrations; public static void Vibrate() => vibrations++; }
@@ -623,7 +617,6 @@ namespace UnityEngine
         public Color color;
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetColor(string name, Color value) => colors[name] = value;
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default;
     }
     public class Renderer : Component { public Material material = new Material(); }
     public class Animator : Behaviour
