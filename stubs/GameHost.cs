@@ -130,9 +130,8 @@ public static class GameHost
         // Only a shown ball can be touched.
         Transform ball = slot.transform.Find("imgBall");
         if (!ball.gameObject.activeSelf) return "no ball in slot " + from;
-        Vector3 target = to == "recycle"
-            ? UnityEngine.Object.FindObjectOfType<StackBall_MainPanel>().btnRecycle.transform.position
-            : Slot(int.Parse(to)).transform.position;
+        StackBall_MainPanel panel = UnityEngine.Object.FindObjectOfType<StackBall_MainPanel>();
+        Vector3 target = to == "recycle" ? panel.btnRecycle.transform.position : Slot(int.Parse(to)).transform.position;
         Input.touchCount = 1;
         Input.touch.phase = TouchPhase.Began;
         Input.mousePosition = ball.position;
@@ -140,8 +139,11 @@ public static class GameHost
         Input.touch.phase = TouchPhase.Moved;
         Input.mousePosition = target;
         slot.Drag();
+        // The event system's pointer enter and exit on the recycle button: over it, then the touch ends.
+        if (to == "recycle") panel.PointEnterBtnRecycle();
         Input.touch.phase = TouchPhase.Ended;
         slot.DragEnd();
+        if (to == "recycle") panel.PointExitBtnRecycle();
         Input.touchCount = 0;
         return "";
     }

@@ -158,6 +158,10 @@ public static class Scenes
 
         StackBall_RevivePanel revive = Child(canvas, "RivivePanel", false).AddComponent<StackBall_RevivePanel>();
         manager.FailPanel = Child(canvas, "FailPanel", false);
+        // The scene's persistent listeners on the fail panel's button: hide the panel, then restart.
+        Button restart = AddButton(manager.FailPanel.transform, "restartBtn");
+        restart.onClick.AddListener(() => manager.FailPanel.SetActive(false));
+        restart.onClick.AddListener(manager.ChongKai);
         revive.FailPanel = manager.FailPanel;
         manager.RivivePanel = Fill(revive).gameObject;
         StackBall_PassPanel pass = Fill(Child(canvas, "PassPanel", false).AddComponent<StackBall_PassPanel>());

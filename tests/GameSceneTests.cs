@@ -116,6 +116,14 @@ public class GameSceneTests : GameTest
         Assert.True(Manager.FailPanel.activeSelf);
         Assert.False(Manager.GamePanel.activeSelf);
         Assert.Equal(9, Floors().Count);
+
+        Do("click FailPanel/restartBtn", "wait 0.1");
+        Assert.False(Manager.FailPanel.activeSelf);
+        Assert.Contains("txtCurrentScore: 0", GameHost.Show());
+        Assert.Equal(14, Floors().Count);
+        Do("hold");
+        Hits(2);
+        Assert.Equal(12, Floors().Count);
     }
 
     [Fact]
