@@ -153,6 +153,8 @@ public class StackBall_LotteryPanel : MonoBehaviour
 	{
 		AudioManager.Instance.PlaySound(21, 1f);
 		ZanShiYinCangBtn();
+		// The music volume before the ad, given back when the ad closes.
+		float musicVolume = PlayerPrefs.GetFloat(AudioManager.Instance.musicVolumePrefs);
 		OpenAdResultCallback mAdResultCallback;
 		mAdResultCallback = delegate (bool isSucces)
 		{
@@ -167,12 +169,12 @@ public class StackBall_LotteryPanel : MonoBehaviour
 		};
 		OnAdCloseCallback mOnAdCloseCallback;
 		// The prize is granted only when the ad reports a reward. Music muted when the ad opened
-		// comes back only on that path.
+		// comes back either way.
 		mOnAdCloseCallback = delegate (bool isReward)
 		{
+			AudioManager.Instance.ChangeMusicVolume(musicVolume);
 			if (isReward)
 			{
-				AudioManager.Instance.ChangeMusicVolume(1);
 				LotteryEvent();
 				// Refreshes the ad button, because an ad may no longer be ready after one has
 				// played.
@@ -258,10 +260,9 @@ public class StackBall_LotteryPanel : MonoBehaviour
 
 	public static int randRate(int[] rate, int total)
 	{
-		// Range(0, total + 1) yields 0..total inclusive. A roll of 0 drops to zero at the first
-		// weight, so slot 0 gets one extra outcome, e.g. weights {15,30,20,5,20} over 91 values
-		// give slot 0 a chance of 16/91.
-		int rand = UnityEngine.Random.Range(0, total + 1);//伪随机数
+		// Range(1, total + 1) yields 1..total, so each slot gets exactly its weight, e.g. weights
+		// {15,30,20,5,20} over 90 values give slot 0 a chance of 15/90.
+		int rand = UnityEngine.Random.Range(1, total + 1);//伪随机数
 		for (int i = 0; i < rate.Length; ++i)
 		{
 			rand -= rate[i];	

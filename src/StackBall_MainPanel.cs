@@ -908,19 +908,26 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
     private IEnumerator CheckSDKButtonCoroutine(Button button, string url)
     {
         WWW targetFile = new WWW(url);
-        // WWW is polled each frame until done. Nothing here checks for a download error.
+        // WWW is polled each frame until done. A failed download leaves the button as it is.
         yield return new WaitUntil(() => targetFile.isDone);
+        if (!string.IsNullOrEmpty(targetFile.error))
+        {
+            targetFile.Dispose();
+            yield break;
+        }
 
         Texture2D tempTexture = targetFile.texture;
+        targetFile.Dispose();
         // The pivot is centred, and SetNativeSize then sizes the button to the downloaded texture.
-        Sprite tempSprite = Sprite.Create(targetFile.texture, new UnityEngine.Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f));
+        Sprite tempSprite = Sprite.Create(tempTexture, new UnityEngine.Rect(0, 0, tempTexture.width, tempTexture.height), new Vector2(0.5f, 0.5f));
 
         Image image = button.GetComponent<Image>();
         image.sprite = tempSprite;
         image.SetNativeSize();
 
-        // Re-activates the button if it was hidden while the download ran.
-        if (button.gameObject.activeInHierarchy == false)
+        // Re-activates the button if it was hidden while the download ran, unless its promotion
+        // has gone since.
+        if (button.gameObject.activeInHierarchy == false && (button == promoBtn1 ? iPromoteAppData_1 : iPromoteAppData_2) != null)
         {
             //根节点开启后，子节点图片才能显示
             button.gameObject.SetActive(true);

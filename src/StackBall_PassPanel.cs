@@ -55,6 +55,12 @@ public class StackBall_PassPanel : MonoBehaviour
         Debug.Log(data.currentLv);
     }
 
+    private void OnDisable()
+    {
+        // The pulse ends with the panel, so each show starts one pulse and no more.
+        videoNextBtn.transform.DOKill();
+    }
+
     /// <summary>
     /// 开始下一关
     /// </summary>
@@ -64,9 +70,10 @@ public class StackBall_PassPanel : MonoBehaviour
         diamondImg.gameObject.SetActive(true);
         txtGetDiaCount.text = "x" + 5;
         diamondImg.transform.position = nextBtn.transform.position;
-        // Disabling Next stops a second tap from granting the reward twice during the one-second
-        // flight.
+        // Disabling Next and the video button stops a second tap from granting a reward twice
+        // during the one-second flight.
         nextBtn.interactable = false;
+        videoNextBtn.interactable = false;
         AudioManager.Instance.PlaySound(18);
         diamondImg.transform.DOMove(MonoSingleton<StackBall_GamePanel>.Instance.diaCount.transform.position, 1).SetEase(Ease.InOutCirc).OnComplete(() => {
             //收集完动画需要执行的代码
@@ -102,6 +109,7 @@ public class StackBall_PassPanel : MonoBehaviour
                 txtGetDiaCount.text = "x" + 15;
                 diamondImg.transform.position = nextBtn.transform.position;
                 nextBtn.interactable = false;
+                videoNextBtn.interactable = false;
                 AudioManager.Instance.PlaySound(18);
                 diamondImg.transform.DOMove(MonoSingleton<StackBall_GamePanel>.Instance.diaCount.transform.position, 1).SetEase(Ease.InOutCirc).OnComplete(() => {
                     //收集完动画需要执行的代码
@@ -137,8 +145,8 @@ public class StackBall_PassPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// PlayTweenToBig and PlayTweenToSmall chain each other, so the pulse loops for as long as the
-    /// tweens live.
+    /// PlayTweenToBig and PlayTweenToSmall chain each other, so the pulse loops until the panel
+    /// hides.
     /// </summary>
     public void PlayTweenToBig()
     {

@@ -40,6 +40,12 @@ public class StackBall_RevivePanel : MonoBehaviour
 	    StartCoroutine("JiShi");
 	}
 
+    void OnDisable()
+    {
+        // The spin ends with the panel, so each show starts one spin and no more.
+        imgQuan.transform.DOKill();
+    }
+
     void Start()
     {
        reviveBtn.onClick.AddListener(ReviveBtnClick);
@@ -79,9 +85,12 @@ public class StackBall_RevivePanel : MonoBehaviour
     /// </summary>
     private void ReviveBtnClick()
     {
-        // The countdown stops first, so it cannot decline the revive while the ad plays.
+        // The countdown stops first, so it cannot decline the revive while the ad plays; it goes on
+        // when no ad opens.
         StopCoroutine("JiShi");
         AudioManager.Instance.PlaySound(21);
+        // The music volume before the ad, given back when the ad closes.
+        float musicVolume = PlayerPrefs.GetFloat(AudioManager.Instance.musicVolumePrefs);
         lygame.OpenAdResultCallback openCallBack = new lygame.OpenAdResultCallback(delegate (bool isSuccess) {
             if (isSuccess)
             {
@@ -94,6 +103,8 @@ public class StackBall_RevivePanel : MonoBehaviour
             else
             {
                 lygame.LyGames.showToast("暂无视频广告，请稍后再试");
+                // No ad plays, so the countdown goes on.
+                StartCoroutine("JiShi");
             }
 
         });
@@ -101,10 +112,10 @@ public class StackBall_RevivePanel : MonoBehaviour
         lygame.OnAdCloseCallback onAdCloseCallback = new lygame.OnAdCloseCallback(delegate (bool isRewarded) {
             //获取视频奖励 需要判断用户是否需要ex看完广告 
             Debug.Log("onAdCloseCallback 1111111");
+            // Music comes back whether or not the video was watched to the end.
+            AudioManager.Instance.ChangeMusicVolume(musicVolume);
             if (isRewarded)
             {
-                // Music comes back only on reward; in the other case the volume stays at 0.
-                AudioManager.Instance.ChangeMusicVolume(1);
                 MonoSingleton<StackBall_GameManager>.Instance.OnRiviveGame();
                 //获取奖励
             }

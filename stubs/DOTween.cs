@@ -25,6 +25,7 @@ namespace DG.Tweening
         internal float duration;
         internal float elapsed;
         internal int loops = 1;
+        internal bool killed;
         internal System.Action<float> apply;
         internal TweenCallback onComplete;
 
@@ -54,7 +55,7 @@ namespace DG.Tweening
         /// <summary>Advances the tween; true when it is over.</summary>
         internal bool Step(float deltaTime)
         {
-            if (target == null)
+            if (target == null || killed)
             {
                 return true;
             }
@@ -98,6 +99,12 @@ namespace DG.Tweening
         {
             return DOTweenRunner.Add(target, duration, p => target.localRotation = Quaternion.Euler(endValue * p));
         }
+
+        /// <summary>Stops every tween of the target where it stands, without completing it.</summary>
+        public static int DOKill(this Transform target)
+        {
+            return DOTweenRunner.Kill(target);
+        }
     }
 
     /// <summary>The hidden object that advances every tween once a frame.</summary>
@@ -117,6 +124,20 @@ namespace DG.Tweening
             Tweener tween = new Tweener { target = target, duration = duration, apply = apply };
             tweens.Add(tween);
             return tween;
+        }
+
+        internal static int Kill(Transform target)
+        {
+            int count = 0;
+            foreach (Tween tween in tweens)
+            {
+                if (tween.target == target && !tween.killed)
+                {
+                    tween.killed = true;
+                    count++;
+                }
+            }
+            return count;
         }
 
         private void Update()

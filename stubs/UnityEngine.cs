@@ -653,11 +653,15 @@ namespace UnityEngine
     }
 
     /// <summary>Nothing is downloaded here: done at once, with a blank texture.</summary>
-    public class WWW
+    /// <summary>No network here: every download is done at once, without an error, as a blank texture.</summary>
+    public class WWW : IDisposable
     {
         public WWW(string url) { texture = new Texture2D(1, 1) { name = url }; }
         public bool isDone => true;
-        public Texture2D texture { get; }
+        public string error => null;
+        public Texture2D texture { get; private set; }
+        /// <summary>Lets go of the downloaded data.</summary>
+        public void Dispose() { texture = null; }
     }
 
     public static class Resources

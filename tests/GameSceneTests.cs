@@ -72,6 +72,7 @@ public class GameSceneTests : GameTest
     [Fact]
     public void WinSavesTheLevelNextPaysFiveDiamondsAndHomeShowsTheNewLevel()
     {
+        lygame.LyAds.SetReady(Singleton<Const>.Instance.AdList[4]);
         Play();
         Do("hold");
         Hits(13);
@@ -82,7 +83,8 @@ public class GameSceneTests : GameTest
         Assert.Contains("\"currentLv\":2", saved);
         Assert.Contains("\"maxScore\":12", saved);
 
-        Do("click nextBtn", "wait 2");
+        // The video button is idle while Next's diamonds fly.
+        Do("click nextBtn", "click videoNextBtn", "wait 2");
         Assert.Equal(5, Data.diamondCount);
         Assert.False(Manager.PassPanel.activeSelf);
         Assert.Equal(14, Floors().Count);
@@ -174,7 +176,7 @@ public class GameSceneTests : GameTest
         Do("hit", "release", "hit");
         Assert.Equal(2, Data.currentLv);
         Assert.True(Manager.CommentPanel.activeSelf);
-        Do("click videoNextBtn", "wait 2");
+        Do("click videoNextBtn", "click videoNextBtn", "wait 2");
         Assert.Equal(15, Data.diamondCount);
         Assert.Equal(14, Floors().Count);
     }
@@ -213,6 +215,7 @@ public class GameSceneTests : GameTest
         lygame.LyAds.SetReady(Singleton<Const>.Instance.AdList[5], rewarded: false);
         Do("wait 1", "click reviveBtn", "wait 10");
         Assert.True(Manager.RivivePanel.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetFloat("musicVolumePrefs"));
         Assert.False(Ball.gameObject.activeSelf);
 
         lygame.LyAds.SetReady(Singleton<Const>.Instance.AdList[5]);

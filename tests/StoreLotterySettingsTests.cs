@@ -154,7 +154,7 @@ public class StoreLotterySettingsTests : GameTest
 
         int[] rolls = Regex.Matches(log.ToString(), @"^(\d)扭蛋", RegexOptions.Multiline).Select(m => m.Groups[1].Value[0] - '0').ToArray();
         Assert.Equal(9100, rolls.Length);
-        int[] chances = { 16, 30, 20, 5, 20 };
+        int[] chances = { 15, 30, 20, 5, 20 };
         for (int k = 0; k < 5; k++) Assert.InRange(rolls.Count(r => r == k), chances[k] * 90, chances[k] * 110);
         Assert.Equal(rolls.Sum(r => PrizeDiamonds[r]), Data.diamondCount);
         // Balls five and three levels below the player's, into the free slots in turn, then no room.
