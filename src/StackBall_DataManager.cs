@@ -59,7 +59,7 @@ public class StackBall_DataManager : Singleton<StackBall_DataManager>
     public void SaveStorerData()
     {
         // Writes the singleton instance's storeData, whichever object called this.
-        string content = JsonMapper.ToJson((Singleton<StackBall_DataManager>.Instance.storeData));
+        string content = JsonMapper.ToJson(Singleton<StackBall_DataManager>.Instance.storeData);
         StreamWriter sw = new StreamWriter(Application.persistentDataPath + "/storeData.json");
         sw.Write(content);
         sw.Close();

@@ -155,8 +155,7 @@ public class StackBall_LotteryPanel : MonoBehaviour
 		ZanShiYinCangBtn();
 		// The music volume before the ad, given back when the ad closes.
 		float musicVolume = PlayerPrefs.GetFloat(AudioManager.Instance.musicVolumePrefs);
-		OpenAdResultCallback mAdResultCallback;
-		mAdResultCallback = delegate (bool isSucces)
+		OpenAdResultCallback mAdResultCallback = delegate (bool isSucces)
 		{
 			if (!isSucces)
 			{
@@ -167,10 +166,9 @@ public class StackBall_LotteryPanel : MonoBehaviour
 				AudioManager.Instance.ChangeMusicVolume(0);
 			}
 		};
-		OnAdCloseCallback mOnAdCloseCallback;
 		// The prize is granted only when the ad reports a reward. Music muted when the ad opened
 		// comes back either way.
-		mOnAdCloseCallback = delegate (bool isReward)
+		OnAdCloseCallback mOnAdCloseCallback = delegate (bool isReward)
 		{
 			AudioManager.Instance.ChangeMusicVolume(musicVolume);
 			if (isReward)

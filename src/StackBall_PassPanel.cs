@@ -36,7 +36,7 @@ public class StackBall_PassPanel : MonoBehaviour
         videoNextBtn.interactable = true;
         data = Singleton<StackBall_DataManager>.Instance.data;
         currentLvTxt.text = data.currentLv + "";
-        maxScoreTxt.text = maxScoreTxt.text = "最佳分数:" + data.maxScore;
+        maxScoreTxt.text = "最佳分数:" + data.maxScore;
         diaCount.text = data.diamondCount.ToString();
         countTxt.text = Singleton<StackBall_DataManager>.Instance.currentCount + "";
         
@@ -94,15 +94,15 @@ public class StackBall_PassPanel : MonoBehaviour
     private void GetMoreDiaByVideo()
     {
         AudioManager.Instance.PlaySound(21);
-        lygame.OpenAdResultCallback callBack = new lygame.OpenAdResultCallback(delegate (bool isSucces) {
+        lygame.OpenAdResultCallback callBack = delegate (bool isSucces) {
             if (!isSucces)
             {
                 lygame.LyGames.showToast("暂无视频广告，请稍后再试");
             }
-        });
+        };
 
         // The reward is paid only when the close callback reports the video as rewarded.
-        lygame.OnAdCloseCallback onAdCloseCallback = new lygame.OnAdCloseCallback(delegate (bool isReward) {
+        lygame.OnAdCloseCallback onAdCloseCallback = delegate (bool isReward) {
             if (isReward)
             {
                 diamondImg.gameObject.SetActive(true);
@@ -121,7 +121,7 @@ public class StackBall_PassPanel : MonoBehaviour
                     MonoSingleton<StackBall_GameManager>.Instance.OnReStartGame(EndGameType.Win);
                 });
             }
-        });
+        };
         lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[4], callBack, onAdCloseCallback);
     }
 

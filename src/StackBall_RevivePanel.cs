@@ -91,7 +91,7 @@ public class StackBall_RevivePanel : MonoBehaviour
         AudioManager.Instance.PlaySound(21);
         // The music volume before the ad, given back when the ad closes.
         float musicVolume = PlayerPrefs.GetFloat(AudioManager.Instance.musicVolumePrefs);
-        lygame.OpenAdResultCallback openCallBack = new lygame.OpenAdResultCallback(delegate (bool isSuccess) {
+        lygame.OpenAdResultCallback openCallBack = delegate (bool isSuccess) {
             if (isSuccess)
             {
                 //视频广告次数统计
@@ -107,9 +107,9 @@ public class StackBall_RevivePanel : MonoBehaviour
                 StartCoroutine("JiShi");
             }
 
-        });
+        };
 
-        lygame.OnAdCloseCallback onAdCloseCallback = new lygame.OnAdCloseCallback(delegate (bool isRewarded) {
+        lygame.OnAdCloseCallback onAdCloseCallback = delegate (bool isRewarded) {
             //获取视频奖励 需要判断用户是否需要ex看完广告 
             Debug.Log("onAdCloseCallback 1111111");
             // Music comes back whether or not the video was watched to the end.
@@ -124,7 +124,7 @@ public class StackBall_RevivePanel : MonoBehaviour
                 lygame.LyGames.showToast("需要看完视频才能复活");
             }
 
-        });
+        };
 
         lygame.LyAds.openAd(Singleton<Const>.Instance.AdList[5], openCallBack, onAdCloseCallback);
     }
