@@ -469,8 +469,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         else
         {
             print("背包没位置");
-            GameObject spawmObj = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-            spawmObj.GetComponent<UITipCol>().TxtInfo(2);
+            PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(2);
         }
     }
 
@@ -593,16 +592,14 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
                     {
                         UnlockPos(data.currentPlayerLV + 2);
                     }
-                    GameObject spawmObj = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-                    spawmObj.GetComponent<UITipCol>().TxtInfo(3);
+                    PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(3);
                     break;
                 case 3:
                     if (data.packList[data.currentPlayerLV + 2] < 0)
                     {
                         UnlockPos(data.currentPlayerLV + 2);
                     }
-                    GameObject spawmObj3 = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-                    spawmObj3.GetComponent<UITipCol>().TxtInfo(3);
+                    PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(3);
                     print("解锁6号位");
                     break;
                 case 4:
@@ -610,8 +607,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
                     {
                         UnlockPos(data.currentPlayerLV + 2);
                     }
-                    GameObject spawmObj4 = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-                    spawmObj4.GetComponent<UITipCol>().TxtInfo(3);
+                    PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(3);
                     print("解锁7号位");
                     break;
                 case 5:
@@ -619,8 +615,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
                     {
                         UnlockPos(data.currentPlayerLV + 2);
                     }
-                    GameObject spawmObj5 = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-                    spawmObj5.GetComponent<UITipCol>().TxtInfo(3);
+                    PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(3);
                     print("解锁8号位");
                     break;
                 case 6:
@@ -628,8 +623,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
                     {
                         UnlockPos(data.currentPlayerLV + 2);
                     }
-                    GameObject spawmObj6 = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-                    spawmObj6.GetComponent<UITipCol>().TxtInfo(3);
+                    PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(3);
                     print("解锁9号位");
                     break;
 
@@ -646,8 +640,8 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         // spawned at lastIndex.
         data.packList[lastIndex] = startBallLv + 1;
 
-        GameObject spawmObjj = PathologicalGames.PoolManager.Pools["UITX"].Spawn("hecheng-gx").gameObject;
-        spawmObjj.transform.position = Knapsack.GetChild(lastIndex).transform.position;
+        GameObject spawmObj = PathologicalGames.PoolManager.Pools["UITX"].Spawn("hecheng-gx").gameObject;
+        spawmObj.transform.position = Knapsack.GetChild(lastIndex).transform.position;
         UptateInfo();
     }
 
@@ -662,8 +656,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         if (data.packList[index] < 0)
         {
             data.packList[index] = 0;
-            GameObject spawmObj = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-            spawmObj.GetComponent<UITipCol>().TxtInfo(3);
+            PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(3);
             print("解锁新位置");
         }
         UptateInfo();
@@ -864,8 +857,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         }
         else
         {
-            GameObject spawmObj = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-            spawmObj.GetComponent<UITipCol>().TxtInfo(2);
+            PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(2);
         }
     }
 
@@ -884,8 +876,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         if (iPromoteAppData_1 != null)
         {
             promoBtn1.gameObject.SetActive(true);
-            string tempUlr = iPromoteAppData_1.getIconPath();
-            StartCoroutine(CheckSDKButtonCoroutine(promoBtn1, tempUlr));
+            StartCoroutine(CheckSDKButtonCoroutine(promoBtn1, iPromoteAppData_1.getIconPath()));
         }
         else
         {
@@ -895,8 +886,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         if (iPromoteAppData_2 != null)
         {
             promoBtn2.gameObject.SetActive(true);
-            string tempUlr = iPromoteAppData_2.getIconPath();
-            StartCoroutine(CheckSDKButtonCoroutine(promoBtn2, tempUlr));
+            StartCoroutine(CheckSDKButtonCoroutine(promoBtn2, iPromoteAppData_2.getIconPath()));
         }
         else
         {

@@ -132,8 +132,7 @@ public class StackBall_OtherItemsCol : MonoBehaviour
         }
         else
         {
-            GameObject spawmObj = PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").gameObject;
-            spawmObj.GetComponent<UITipCol>().TxtInfo(1);
+            PathologicalGames.PoolManager.Pools["Tips"].Spawn("Tip").GetComponent<UITipCol>().TxtInfo(1);
         }
     }
 }
