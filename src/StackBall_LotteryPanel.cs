@@ -194,9 +194,9 @@ public class StackBall_LotteryPanel : MonoBehaviour
 		{
 			getPanel.SetActive(false);
 			getPrize.SetActive(true);
-			// Upper bound 5 is exclusive, which matches the five colours in the list. The sprite
+			// Range excludes its upper bound, so every colour of the list can be drawn. The sprite
 			// pair is loaded as "<colour>1" for the top half and "<colour>2" for the bottom half.
-			string capsuleColor = this.capsuleColor[UnityEngine.Random.Range(0, 5)];
+			string capsuleColor = this.capsuleColor[UnityEngine.Random.Range(0, this.capsuleColor.Count)];
 			capsuleUpImg.sprite = Singleton<StackBall_ResManager>.Instance.LoadSprits("store/" + capsuleColor + "1");
 			capsuleBelowImg.sprite = Singleton<StackBall_ResManager>.Instance.LoadSprits("store/" + capsuleColor + "2");
 			TimersManager.Instance.SetTimer(this, 0.7f, delegate

@@ -305,7 +305,7 @@ public class StackBall_PackItemCol : MonoBehaviour {
         data.currentPlayerLV - 7, data.currentPlayerLV - 6, data.currentPlayerLV - 6
         };
         // Unity's int Random.Range excludes the upper bound, so the index stays in 0..9.
-        int index = UnityEngine.Random.RandomRange(0, 10);
+        int index = UnityEngine.Random.RandomRange(0, BallId.Length);
         Debug.Log(index);
         return BallId[index];
     }
@@ -318,7 +318,7 @@ public class StackBall_PackItemCol : MonoBehaviour {
         data.currentPlayerLV - 4, data.currentPlayerLV - 5, data.currentPlayerLV - 5,
         data.currentPlayerLV - 4, data.currentPlayerLV - 5, data.currentPlayerLV - 5,
         };
-        return BallId[UnityEngine.Random.RandomRange(0, 10)];
+        return BallId[UnityEngine.Random.RandomRange(0, BallId.Length)];
     }
 
 
