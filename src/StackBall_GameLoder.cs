@@ -32,10 +32,10 @@ public class StackBall_GameLoder : MonoBehaviour
         }
         // Invoke by method name, so renaming LoadNextScence stops the scene load without a compile
         // error.
-        Invoke("LoadNextScence", delaty);
+        Invoke("LoadNextScence", delay);
     }
 
-    float delaty = 0.3f;
+    float delay = 0.3f;
 
     private void Start()
     {

@@ -20,7 +20,7 @@ public class StackBall_PackItemCol : MonoBehaviour {
     private Text txtLv;  //蛋没有
     private Transform btnRecycle;
 
-    private Vector3 offect;
+    private Vector3 touchOffset;
     private RectTransform imgBallRT;
     private StackBall_GameData data;
 	private GameObject huangDanParticle; //黄蛋背景粒子
@@ -122,9 +122,9 @@ public class StackBall_PackItemCol : MonoBehaviour {
             {
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {
-                     // offect is captured only on the first touch frame; if that frame is missed,
-                     // the previous drag's offect is reused.
-                     offect = Camera.main.ScreenToWorldPoint(Input.mousePosition) - imgBall.transform.position;
+                     // touchOffset is captured only on the first touch frame; if that frame is
+                     // missed, the previous drag's touchOffset is reused.
+                     touchOffset = Camera.main.ScreenToWorldPoint(Input.mousePosition) - imgBall.transform.position;
                 }
 
             }
@@ -145,7 +145,7 @@ public class StackBall_PackItemCol : MonoBehaviour {
         {
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
-                imgBall.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) - offect;
+                imgBall.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition) - touchOffset;
                 
                  v3 = imgBallRT.anchoredPosition3D;
                 // The depth is zeroed so the camera projection cannot push the ball off the canvas
